@@ -81,7 +81,7 @@ namespace NovelGame{
                         }
 
         }
-        public void RemoveImage(string parentObjectName, float displayTime){
+        public void RemoveImage(string parentObjectName, float displayTime = 0){
 
             //この関数が呼び出されたらその情報を消去
             imgNow[parentObjectName] = "";
@@ -120,7 +120,7 @@ namespace NovelGame{
             _characterPosition_2nd.SetActive(true);
             _characterPosition_3rd.SetActive(true);
         }
-        public void AllCharacterImageRemove(float displayTime){
+        public void AllCharacterImageRemove(float displayTime = 0){
             RemoveImage("C1", displayTime);
             RemoveImage("C2", displayTime);
             RemoveImage("C3", displayTime);

@@ -26,7 +26,7 @@ namespace NovelGame
             FLAG_VideoEnd = false;
         }
 
-       public void PlayVideo(string videoLink, string parentObjectName, int mode, float stopTime)
+       public void PlayVideo(string videoLink, string parentObjectName, int mode = 0, float stopTime = 0)
         {
 
             FLAG_VideoEnd = false;

@@ -1,0 +1,60 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+// Drives Play as a player does: a fresh process in a temporary folder holding its own copy of Assets,
+// typed commands in, the printed screens out.
+public sealed class Game
+{
+    public static readonly string Repo = FindRepo();
+    public readonly string Folder = Path.Combine(Path.GetTempPath(), "houtei-" + Guid.NewGuid().ToString("N"));
+    public string[] Screens { get; private set; }
+    public string Errors { get; private set; }
+    public string Last => Screens[^1];
+
+    public Game()
+    {
+        foreach (string file in Directory.GetFiles(Path.Combine(Repo, "Assets"), "*", SearchOption.AllDirectories))
+        {
+            string copy = Path.Combine(Folder, Path.GetRelativePath(Repo, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(copy));
+            File.Copy(file, copy);
+        }
+    }
+
+    public string Savedata(string name) => Path.Combine(Folder, "Assets", "Savedata", name);
+
+    // Plays the commands from a fresh start; standard error must hold no exception.
+    public Game Play(params string[] commands)
+    {
+        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Play.dll"))
+        {
+            WorkingDirectory = Folder,
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+        };
+        using Process process = Process.Start(start);
+        var errors = process.StandardError.ReadToEndAsync();
+        process.StandardInput.Write(string.Join("\n", commands) + "\n");
+        process.StandardInput.Close();
+        string output = process.StandardOutput.ReadToEnd();
+        process.WaitForExit();
+        Errors = errors.Result;
+        Screens = output.Split("=== screen ", StringSplitOptions.RemoveEmptyEntries);
+        Assert.Equal(0, process.ExitCode);
+        Assert.DoesNotContain("Exception", Errors);
+        return this;
+    }
+
+    public string Screen(int index) => Screens[index < 0 ? Screens.Length + index : index];
+
+    static string FindRepo()
+    {
+        string dir = AppContext.BaseDirectory;
+        while (!Directory.Exists(Path.Combine(dir, "Assets")) || !Directory.Exists(Path.Combine(dir, "Play"))) dir = Path.GetDirectoryName(dir);
+        return dir;
+    }
+}
