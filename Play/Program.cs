@@ -101,7 +101,7 @@ static class Program
     {
         Console.WriteLine($"=== screen {Screen.width}x{Screen.height} {Screen.fullScreenMode}");
         Console.WriteLine("open: " + string.Join(' ', Windows.Where(w => PlayerLoop.AllObjects().Any(o => o.name == w && o.activeInHierarchy))));
-        foreach (TextMeshProUGUI text in Active<TextMeshProUGUI>().Where(t => t.text != "" && t.transform.parent?.gameObject.GetComponent<Button>() == null))
+        foreach (TextMeshProUGUI text in Active<TextMeshProUGUI>().Where(t => !string.IsNullOrEmpty(t.text) && t.transform.parent?.gameObject.GetComponent<Button>() == null))
         {
             Console.WriteLine($"{text.name}: {Visible(text)}");
         }
