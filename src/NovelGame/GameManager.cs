@@ -1738,7 +1738,7 @@ namespace NovelGame
                         inventoryUI_IDOU.IDOU_Panel.SetActive(true);
                         inventoryUI_IDOU.UpdateUI(inventory);
                     }
-                    if (Input.GetMouseButtonDown(1) || uI_CHOSA.pb_Cancel)
+                    if (Input.GetMouseButtonDown(1) || inventoryUI_IDOU.pb_Cancel)
                     {
                         inventoryUI_IDOU.IDOU_InitializationAll();
                         inventoryUI_IDOU.IDOU_Panel.SetActive(false);

@@ -337,8 +337,8 @@ namespace NovelGame{
             sw.WriteLine("&img C1 " + GameManager.Instance.imageManager.imgNow["C1"]); 
             sw.WriteLine("&img C2 " + GameManager.Instance.imageManager.imgNow["C2"]);
             sw.WriteLine("&img C3 " + GameManager.Instance.imageManager.imgNow["C3"]);
-            sw.WriteLine("&img C4 " + GameManager.Instance.imageManager.imgNow["C2"]);
-            sw.WriteLine("&img C5 " + GameManager.Instance.imageManager.imgNow["C3"]);
+            sw.WriteLine("&img C4 " + GameManager.Instance.imageManager.imgNow["C4"]);
+            sw.WriteLine("&img C5 " + GameManager.Instance.imageManager.imgNow["C5"]);
             sw.WriteLine("&img D1 " + GameManager.Instance.imageManager.imgNow["D1"]);
             sw.WriteLine("&img I1 " + GameManager.Instance.imageManager.imgNow["I1"]);
             sw.WriteLine("&img I2 " + GameManager.Instance.imageManager.imgNow["I2"]);

@@ -26,6 +26,16 @@ public sealed class Game
 
     public string Savedata(string name) => Path.Combine(Folder, "Assets", "Savedata", name);
 
+    // Puts a save of the tests' own data (Data/NAME.txt) in slot N.
+    public Game Slot(int n, string name)
+    {
+        File.Copy(Path.Combine(Repo, "tests", "HouteiRevengers.Tests", "Data", name + ".txt"), Savedata("Savedata" + n + ".txt"), true);
+        return this;
+    }
+
+    // The commands that load slot N from the title.
+    public static string[] Load(int n) => new[] { "press つづきから", "press セーブデータ" + n, "press LOAD_DecisionButton", "wait 1" };
+
     // Plays the commands from a fresh start; standard error must hold no exception.
     public Game Play(params string[] commands)
     {
