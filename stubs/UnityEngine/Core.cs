@@ -156,10 +156,9 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         // Runs at once up to the first yield; the frame loop resumes it when its wait is over.
-        public Coroutine StartCoroutine(IEnumerator routine)
+        public void StartCoroutine(IEnumerator routine)
         {
             PlayerLoop.Resume(new PlayerLoop.Timer { routine = routine });
-            return new Coroutine();
         }
 
         // Calls the method of that name, whatever its access, after the delay.
@@ -169,15 +168,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class Coroutine
-    {
-    }
-
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) => this.seconds = seconds;
@@ -282,8 +273,6 @@ namespace UnityEngine
     public enum FullScreenMode
     {
         ExclusiveFullScreen,
-        FullScreenWindow,
-        MaximizedWindow,
         Windowed,
     }
 

@@ -61,10 +61,7 @@ namespace UnityEngine.Video
 
     public enum VideoAudioOutputMode
     {
-        None,
         AudioSource,
-        Direct,
-        APIOnly,
     }
 
     public class VideoPlayer : Behaviour

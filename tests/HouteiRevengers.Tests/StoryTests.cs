@@ -50,7 +50,7 @@ public class StoryTests
         foreach (string file in new[] { "Prologue/Section1_prologue", "Chapter1/Section1", "Omake/Section1_omake_kanondogeza" }) text.ScenarioRead("Scenario/" + file);
         var keys = Directory.GetFiles(Path.Combine(Game.Repo, "src"), "*.cs", SearchOption.AllDirectories)
             .SelectMany(f => Regex.Matches(File.ReadAllText(f), "DisplayText\\(\"([^\"]+)\"\\)").Select(m => m.Groups[1].Value));
-        Assert.Empty(keys.Where(k => !text.koma.ContainsKey(k)));
+        Assert.All(keys, k => Assert.True(text.koma.ContainsKey(k), k));
     }
 
     [Fact]
@@ -65,6 +65,9 @@ public class StoryTests
         Assert.Contains(court, s => s.Contains("_mainTextObject: それが証拠だと？"));
         Assert.Contains(court, s => s.Contains("_mainTextObject: この防犯"));
         Assert.Contains(court, s => s.Contains("buttons: [質問] [反駁]"));
+        Assert.Contains("value_Trust: 20\nvalue_Mental: 30\nvalue_Impression: 50", court[0]);
+        Assert.Contains("image utilityWindow: Images/Utility/img_sashiire_full", court[0]);
+        Assert.Contains("slider slider_Impression: 0.50", court[0]);
         Assert.Contains("_characterTextObject: かのん", game.Last);
         Assert.Contains("_mainTextObject: 本編に出られな", game.Last);
     }
