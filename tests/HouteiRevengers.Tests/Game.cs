@@ -9,7 +9,14 @@ using Xunit;
 public sealed class Game
 {
     public static readonly string Repo = FindRepo();
-    public readonly string Folder = Path.Combine(Path.GetTempPath(), "houtei-" + Guid.NewGuid().ToString("N"));
+
+    // Every test's folders, removed when the tests end.
+    public static readonly string Temp = Path.Combine(Path.GetTempPath(), "houtei-tests-" + Environment.ProcessId);
+    public readonly string Folder = NewFolder();
+
+    static Game() => AppDomain.CurrentDomain.ProcessExit += (_, _) => Directory.Delete(Temp, true);
+
+    public static string NewFolder() => Directory.CreateDirectory(Path.Combine(Temp, Guid.NewGuid().ToString("N"))).FullName;
     public string[] Screens { get; private set; }
     public string Errors { get; private set; }
     public string Last => Screens[^1];

@@ -9,7 +9,7 @@ public class InventoryTests
     [Fact]
     public void InventoryReadFillsEverySection()
     {
-        string folder = Path.Combine(Path.GetTempPath(), "houtei-inventory-" + System.Guid.NewGuid().ToString("N"));
+        string folder = Game.NewFolder();
         Directory.CreateDirectory(Path.Combine(folder, "Resources", "Inventory"));
         File.WriteAllText(Path.Combine(folder, "Resources", "Inventory", "Small.txt"), string.Join("\n",
             "&TEIJI_start", "&number 0", "&name 資料", "&enable false", "&img Images/Item/doc",

@@ -77,8 +77,7 @@ public class ScreenCaptureTests
     [Fact]
     public void ScreenshotIsWrittenUnderTheSaveCaptureFolder()
     {
-        string folder = Path.Combine(Path.GetTempPath(), "houtei-capture-" + System.Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(folder);
+        string folder = Game.NewFolder();
         string before = Directory.GetCurrentDirectory();
         Directory.SetCurrentDirectory(folder);
         new GameObject("GameManager").AddComponent<NovelGame.ScreenCapture>().CaptureSaveScreen("slot1");
