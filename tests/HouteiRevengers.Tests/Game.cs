@@ -40,6 +40,15 @@ public sealed class Game
         return this;
     }
 
+    public static string[] Then(string[] first, params string[] then) => first.Concat(then).ToArray();
+
+    // The plan's route up to (not including) the N-th appearance of a command.
+    public static string[] Until(string command, int n = 1)
+    {
+        int at = Enumerable.Range(0, StoryTests.ToCourt.Length).Where(i => StoryTests.ToCourt[i] == command).Skip(n - 1).First();
+        return StoryTests.ToCourt.Take(at).ToArray();
+    }
+
     // The commands that load slot N from the title.
     public static string[] Load(int n) => new[] { "press つづきから", "press セーブデータ" + n, "press LOAD_DecisionButton", "wait 1" };
 

@@ -3,22 +3,13 @@ using Xunit;
 
 public class InvestigationTests
 {
-    // The plan's route up to (not including) the N-th appearance of a command.
-    public static string[] Until(string command, int n = 1)
-    {
-        int at = Enumerable.Range(0, StoryTests.ToCourt.Length).Where(i => StoryTests.ToCourt[i] == command).Skip(n - 1).First();
-        return StoryTests.ToCourt.Take(at).ToArray();
-    }
-
-    static string[] Then(string[] first, params string[] then) => first.Concat(then).ToArray();
-
     [Fact]
     public void MoveIsRestrictedInSectionTwoThenPicksAPlaceAndGoesThere()
     {
-        var game = new Game().Play(Then(Until("press 移動"), "press 移動", "wait 1"));
+        var game = new Game().Play(Game.Then(Game.Until("press 移動"), "press 移動", "wait 1"));
         Assert.Contains("_mainTextObject: 今は", game.Last);
 
-        game.Slot(1, "CollegeEntrance").Play(Then(Game.Load(1), "press 移動", "press decisionButton", "press その他", "press 事務所",
+        game.Slot(1, "CollegeEntrance").Play(Game.Then(Game.Load(1), "press 移動", "press decisionButton", "press その他", "press 事務所",
             "press decisionButton", "press 会話", "right", "press 移動", "right"));
         Assert.Contains("IDOU_Panel", game.Screen(-8));
         Assert.Contains("descText: 大学の外。", game.Screen(-7));
@@ -37,7 +28,7 @@ public class InvestigationTests
     [Fact]
     public void InvestigateShowsTheEnabledPointsAPointsTextThenThePointsAgain()
     {
-        var game = new Game().Play(Then(Until("press 調査"), "press 調査", "press CollegeEntrance_check_1", "wait 1", "click", "click", "right"));
+        var game = new Game().Play(Game.Then(Game.Until("press 調査"), "press 調査", "press CollegeEntrance_check_1", "wait 1", "click", "click", "right"));
         Assert.Contains("buttons: [closeButton] [CollegeEntrance_check_1] [CollegeEntrance_check_3] [CollegeEntrance_check_4]\n", game.Screen(-6));
         Assert.DoesNotContain("CHOSA_Panel", game.Screen(-4));
         Assert.Contains("_mainTextObject: 立派", game.Screen(-4));
@@ -49,7 +40,7 @@ public class InvestigationTests
     [Fact]
     public void TalkListsThePartnersTopicsAndATopicsText()
     {
-        var game = new Game().Play(Then(Until("press 会話"), "press 会話", "press 事件当日のこと", "wait 1"));
+        var game = new Game().Play(Game.Then(Game.Until("press 会話"), "press 会話", "press 事件当日のこと", "wait 1"));
         Assert.Contains("buttons: [closeButton] [事件当日のこと] [被害者との関係] [アリバイ]\n", game.Screen(-3));
         Assert.Contains("_characterTextObject: 舞華", game.Last);
         Assert.Contains("_mainTextObject: 朝、大", game.Last);
@@ -58,7 +49,7 @@ public class InvestigationTests
     [Fact]
     public void PresentShowsTheEvidenceItsPagesAndThePartnersReaction()
     {
-        var game = new Game().Play(Then(Until("press 提示"), "press 提示", "press resume", "press slideRightButton", "press slideLeftButton",
+        var game = new Game().Play(Game.Then(Game.Until("press 提示"), "press 提示", "press resume", "press slideRightButton", "press slideLeftButton",
             "press closeButton", "press 提示", "press badge", "press decisionButton", "wait 1"));
         string[] items = game.Screen(-9).Split('\n').Where(l => l.StartsWith("image contentHolder")).ToArray();
         Assert.Equal(new[] { "badge", "statement", "resume", "map", "photo", "studentcard" }, items.Select(l => l.Split('/').Last()));
@@ -76,7 +67,7 @@ public class InvestigationTests
     [Fact]
     public void MovieInAScenePlaysWithTheDialogueHiddenThenTheNextKomaShows()
     {
-        var game = new Game().Play(Then(Until("press CollegeEntrance_check_2"), "press CollegeEntrance_check_2", "wait 1", "click", "wait 1.5"));
+        var game = new Game().Play(Game.Then(Game.Until("press CollegeEntrance_check_2"), "press CollegeEntrance_check_2", "wait 1", "click", "wait 1.5"));
         Assert.Contains("movie: Video/SecurityCamera", game.Screen(-2));
         Assert.DoesNotContain("dialogueWindow", game.Screen(-2));
         Assert.DoesNotContain("movie:", game.Last);

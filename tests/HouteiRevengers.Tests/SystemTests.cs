@@ -6,12 +6,10 @@ using Xunit;
 
 public class SystemTests
 {
-    static string[] Then(string[] first, params string[] then) => first.Concat(then).ToArray();
-
     [Fact]
     public void BacklogListsWhatWasSaidAndClosesWithoutSkippingALine()
     {
-        var game = new Game().Play(Then(InvestigationTests.Until("press 会話"), "press 会話", "press 被害者との関係", "wait 1",
+        var game = new Game().Play(Game.Then(Game.Until("press 会話"), "press 会話", "press 被害者との関係", "wait 1",
             "wheel", "press closeButton", "click", "wheel", "right", "click"));
         Assert.Contains("open: dialogueWindow Backlog_Panel", game.Screen(-6));
         Assert.Contains("Text_character: 伸頼\nText_sentence: 事務所に一本の電話が入った。殺人の容疑で、女子大生が捕まったらしい。\n", game.Screen(-6));
@@ -27,7 +25,7 @@ public class SystemTests
     [Fact]
     public void HideHidesTheDialogueAndButtonsAndRightBringsThemBack()
     {
-        var game = new Game().Slot(1, "CollegeEntrance").Play(Then(Game.Load(1), "press HIDE", "right"));
+        var game = new Game().Slot(1, "CollegeEntrance").Play(Game.Then(Game.Load(1), "press HIDE", "right"));
         Assert.Contains("open: \n", game.Screen(-2));
         Assert.Contains("buttons: \n", game.Screen(-2));
         Assert.Contains("open: dialogueWindow", game.Last);
@@ -37,7 +35,7 @@ public class SystemTests
     [Fact]
     public void SaveWritesThePickedSlotAndSaysWhyItRefuses()
     {
-        var game = new Game().Slot(1, "CollegeEntrance").Play(Then(Game.Load(1), "press SAVE/LOAD", "press SAVE_DecisionButton",
+        var game = new Game().Slot(1, "CollegeEntrance").Play(Game.Then(Game.Load(1), "press SAVE/LOAD", "press SAVE_DecisionButton",
             "press セーブデータ3", "press SAVE_DecisionButton", "press SAVE/LOAD"));
         Assert.Contains("descText: セーブデータが選択されてません。", game.Screen(-4));
         Assert.DoesNotContain("SAVELOAD_Panel", game.Screen(-2));
@@ -50,7 +48,7 @@ public class SystemTests
     [Fact]
     public void LoadRestoresTheSceneAndTheLineBeingReadAndRefusesABlankSlot()
     {
-        var game = new Game().Slot(1, "WorkingRoom").Play(Then(Game.Load(1), "wait 1"));
+        var game = new Game().Slot(1, "WorkingRoom").Play(Game.Then(Game.Load(1), "wait 1"));
         Assert.DoesNotContain("titlePanel", game.Last);
         Assert.Contains("image BG1: Images/Background/WorkingRoom_1", game.Last);
         Assert.Contains("image C1: Images/Character/komei/komei_1_1_1", game.Last);
@@ -64,8 +62,8 @@ public class SystemTests
     [Fact]
     public void SaveThenLoadRestoresFlagsAndEnabledEvidence()
     {
-        var game = new Game().Play(Then(InvestigationTests.Until("press 会話", 3), "press SAVE/LOAD", "press セーブデータ1", "press SAVE_DecisionButton"));
-        game.Play(Then(Game.Load(1), "press 提示", "press badge", "press decisionButton", "wait 1"));
+        var game = new Game().Play(Game.Then(Game.Until("press 会話", 3), "press SAVE/LOAD", "press セーブデータ1", "press SAVE_DecisionButton"));
+        game.Play(Game.Then(Game.Load(1), "press 提示", "press badge", "press decisionButton", "wait 1"));
         Assert.Contains("image contentHolder: Images/Item/resume", game.Screen(-4));
         Assert.Contains("_mainTextObject: バッジ", game.Last);
     }

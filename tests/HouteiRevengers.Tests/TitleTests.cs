@@ -4,8 +4,6 @@ using Xunit;
 
 public class TitleTests
 {
-    static string[] Then(string[] first, params string[] then) => first.Concat(then).ToArray();
-
     [Fact]
     public void CreditsOpenAndRightClosesThem()
     {
@@ -35,7 +33,7 @@ public class TitleTests
         Assert.Contains("[speed_1 (red)]", game.Last);
         Assert.Contains("slider slider_SE_Volume: 0.30", game.Last);
 
-        game.Slot(1, "CollegeEntrance").Play(Then(Game.Load(1), "press OPTION", "right"));
+        game.Slot(1, "CollegeEntrance").Play(Game.Then(Game.Load(1), "press OPTION", "right"));
         Assert.Contains("OPTION_Panel", game.Screen(-2));
         Assert.DoesNotContain("OPTION_Panel", game.Last);
         Assert.Contains("buttons: [移動] [調査] [会話] [提示]", game.Last);
@@ -60,11 +58,11 @@ public class TitleTests
     [Fact]
     public void ChoiceShowsItsOptionsAndThePickedOneGivesItsOwnResult()
     {
-        string[] toChoice = StoryTests.ToCourt.TakeWhile(c => c != "press 迷う").ToArray();
-        var game = new Game().Play(Then(toChoice, "press 迷う", "wait 1"));
+        string[] toChoice = Game.Until("press 迷う");
+        var game = new Game().Play(Game.Then(toChoice, "press 迷う", "wait 1"));
         Assert.Contains("[引き受ける] [迷う]", game.Screen(-3));
         Assert.Contains("_mainTextObject: ……迷っ", game.Last);
-        game.Play(Then(toChoice, "press 引き受ける", "wait 1"));
+        game.Play(Game.Then(toChoice, "press 引き受ける", "wait 1"));
         Assert.Contains("_mainTextObject: 迷うこ", game.Last);
     }
 }
