@@ -100,7 +100,7 @@ static class Program
     static void Print()
     {
         Console.WriteLine($"=== screen {Screen.width}x{Screen.height} {Screen.fullScreenMode}");
-        Console.WriteLine("open: " + string.Join(' ', Windows.Where(w => PlayerLoop.AllObjects().Any(o => o.name == w && o.activeInHierarchy))));
+        Console.WriteLine("open: " + string.Join(' ', Windows.Intersect(PlayerLoop.AllObjects().Where(o => o.activeInHierarchy).Select(o => o.name))));
         foreach (TextMeshProUGUI text in Active<TextMeshProUGUI>().Where(t => !string.IsNullOrEmpty(t.text) && t.transform.parent?.gameObject.GetComponent<Button>() == null))
         {
             Console.WriteLine($"{text.name}: {Visible(text)}");
