@@ -112,7 +112,7 @@ namespace NovelGame
         public static string previousPlace;
         public static string checkedCHOSAPoint;
         public static string partnerKAIWA = "";
-        public static string currentKoma;
+        public static string currentKoma = "";
         public static string scenarioNow = "";
         public static string inventoryNow = "";
         public static int SETTING_MESSAGE_SPEED;

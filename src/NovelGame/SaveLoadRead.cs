@@ -232,6 +232,34 @@ namespace NovelGame{
                             }
                         }
                         break;
+                    //会話カテゴリー要素
+                    case "&KAIWA":
+                        int KAIWAcount = GameManager.Instance.inventory.data_KAIWA_list.Count;
+                        for (int i = 0; i < KAIWAcount; i++)
+                        {
+                            if (GameManager.Instance.inventory.data_KAIWA_list[i].desc == words[1])
+                            {
+                                if (words[2] == "False" || words[2] == "false") { GameManager.Instance.inventory.data_KAIWA_list[i].enable = false; }
+                                else if (words[2] == "True" || words[2] == "true") { GameManager.Instance.inventory.data_KAIWA_list[i].enable = true; }
+                                if (words[3] == "False" || words[3] == "false") { GameManager.Instance.inventory.data_KAIWA_list[i].alread = false; }
+                                else if (words[3] == "True" || words[3] == "true") { GameManager.Instance.inventory.data_KAIWA_list[i].alread = true; }
+                            }
+                        }
+                        break;
+                    //調査カテゴリー要素
+                    case "&CHOSA":
+                        int CHOSAcount = GameManager.Instance.inventory.data_CHOSA_list.Count;
+                        for (int i = 0; i < CHOSAcount; i++)
+                        {
+                            if (GameManager.Instance.inventory.data_CHOSA_list[i].name == words[1])
+                            {
+                                if (words[2] == "False" || words[2] == "false") { GameManager.Instance.inventory.data_CHOSA_list[i].enable = false; }
+                                else if (words[2] == "True" || words[2] == "true") { GameManager.Instance.inventory.data_CHOSA_list[i].enable = true; }
+                                if (words[3] == "False" || words[3] == "false") { GameManager.Instance.inventory.data_CHOSA_list[i].alread = false; }
+                                else if (words[3] == "True" || words[3] == "true") { GameManager.Instance.inventory.data_CHOSA_list[i].alread = true; }
+                            }
+                        }
+                        break;
 
                     //シーン状況読み込み
                     case "&scenario":

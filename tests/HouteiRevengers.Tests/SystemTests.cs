@@ -67,6 +67,16 @@ public class SystemTests
         Assert.Contains("image contentHolder: Images/Item/resume", game.Screen(-4));
         Assert.Contains("_mainTextObject: バッジ", game.Last);
     }
+
+    [Fact]
+    public void ALoadedSlotSavedAgainLoadsWithItsTopicsAndPoints()
+    {
+        var game = new Game().Play(Game.Then(Game.Until("press 会話", 3), "press SAVE/LOAD", "press セーブデータ1", "press SAVE_DecisionButton"));
+        game.Play(Game.Then(Game.Load(1), "press SAVE/LOAD", "press セーブデータ3", "press SAVE_DecisionButton"));
+        game.Play(Game.Then(Game.Load(3), "press 会話", "right", "press 調査"));
+        Assert.Contains("buttons: [closeButton] [巡回中のこと] [防犯カメラの映像]\n", game.Screen(-3));
+        Assert.Contains("buttons: [closeButton] [CollegeEntrance_check_1] [CollegeEntrance_check_3] [CollegeEntrance_check_4]\n", game.Last);
+    }
 }
 
 [Collection("in-process")]
