@@ -21,7 +21,6 @@ static class Program
 
     static int Main()
     {
-        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         PlayerLoop.Load(Scene.Build());
         Pass(CommandTime);
         Print();
@@ -61,12 +60,12 @@ static class Program
                 Input.leftClick = true;
                 PlayerLoop.Guard(button.onClick.Invoke);
                 break;
-            case "slide" when words.Length > 2 && float.TryParse(words[2], out float value):
+            case "slide" when words.Length > 2 && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float value):
                 Slider slider = Active<Slider>().FirstOrDefault(s => s.name == words[1]);
                 if (slider == null) return "no active slider: " + words[1];
                 slider.value = value;
                 break;
-            case "wait" when words.Length > 1 && float.TryParse(words[1], out float seconds):
+            case "wait" when words.Length > 1 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds):
                 Pass(seconds);
                 return null;
             default:
@@ -107,8 +106,8 @@ static class Program
         }
         Console.WriteLine("buttons: " + string.Join(' ', Active<Button>().Select(b => "[" + (string.IsNullOrEmpty(Label(b)) ? b.name : Label(b)) + (b.image.color.Equals(Color.red) ? " (red)" : "") + "]")));
         foreach (Image image in Active<Image>().Where(i => i.sprite != null)) Console.WriteLine($"image {image.transform.parent?.gameObject.name}: {image.sprite.name}");
-        foreach (Slider slider in Active<Slider>()) Console.WriteLine($"slider {slider.name}: {slider.value:0.00}");
-        foreach (AudioSource source in Active<AudioSource>().Where(a => a.isPlaying)) Console.WriteLine($"sound {source.name}: {source.clip.name} {source.volume:0.00}");
+        foreach (Slider slider in Active<Slider>()) Console.WriteLine(FormattableString.Invariant($"slider {slider.name}: {slider.value:0.00}"));
+        foreach (AudioSource source in Active<AudioSource>().Where(a => a.isPlaying)) Console.WriteLine(FormattableString.Invariant($"sound {source.name}: {source.clip.name} {source.volume:0.00}"));
         foreach (VideoPlayer video in Active<VideoPlayer>().Where(v => v.isPlaying)) Console.WriteLine($"movie: {video.clip.name}");
     }
 }

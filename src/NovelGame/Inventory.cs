@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using System.IO;
 using System.Text;
@@ -120,10 +121,10 @@ namespace NovelGame{
                         case "&imgkakudai": //拡大表示で表示する画像の登録
                             Kakudai kaku = new Kakudai();
                             kaku.imagepathkakudai = line[1];
-                            kaku.x_pos = float.Parse(line[2]);
-                            kaku.y_pos = float.Parse(line[3]);
-                            kaku.x_scale = float.Parse(line[4]);
-                            kaku.y_scale = float.Parse(line[5]);
+                            kaku.x_pos = float.Parse(line[2], CultureInfo.InvariantCulture);
+                            kaku.y_pos = float.Parse(line[3], CultureInfo.InvariantCulture);
+                            kaku.x_scale = float.Parse(line[4], CultureInfo.InvariantCulture);
+                            kaku.y_scale = float.Parse(line[5], CultureInfo.InvariantCulture);
                             data_TEIJI.kakudai_list.Add(kaku);
                             break;
                         case "&desc":

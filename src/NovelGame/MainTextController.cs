@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using TMPro;
@@ -386,30 +387,30 @@ namespace NovelGame
                         packet.order = int.Parse(words[i + 1]);
                         packet.imageName = words[i + 2];
                         packet.parentObjectName = words[i + 3];
-                        packet.positionX = float.Parse(words[i + 4]);
-                        packet.positionY = float.Parse(words[i + 5]);
-                        packet.scaleX = float.Parse(words[i + 6]);
-                        packet.scaleY = float.Parse(words[i + 7]);
-                        packet.displayTime = float.Parse(words[i + 8]);
+                        packet.positionX = float.Parse(words[i + 4], CultureInfo.InvariantCulture);
+                        packet.positionY = float.Parse(words[i + 5], CultureInfo.InvariantCulture);
+                        packet.scaleX = float.Parse(words[i + 6], CultureInfo.InvariantCulture);
+                        packet.scaleY = float.Parse(words[i + 7], CultureInfo.InvariantCulture);
+                        packet.displayTime = float.Parse(words[i + 8], CultureInfo.InvariantCulture);
                         packet_list.Add(packet);
                         packet = new PutImagePacket();
                         break;
 
                     case "&rmimg":
                         string buffer_imagename = words[i + 1];
-                        GameManager.Instance.imageManager.RemoveImage(buffer_imagename, float.Parse(words[i + 2]));
+                        GameManager.Instance.imageManager.RemoveImage(buffer_imagename, float.Parse(words[i + 2], CultureInfo.InvariantCulture));
                         break;
 
                     case "&bgmplay":
-                        GameManager.Instance.soundManager.PlayBgm(words[i + 1], float.Parse(words[i + 2]), float.Parse(words[i + 3]), float.Parse(words[i + 4]), float.Parse(words[i + 5]));
+                        GameManager.Instance.soundManager.PlayBgm(words[i + 1], float.Parse(words[i + 2], CultureInfo.InvariantCulture), float.Parse(words[i + 3], CultureInfo.InvariantCulture), float.Parse(words[i + 4], CultureInfo.InvariantCulture), float.Parse(words[i + 5], CultureInfo.InvariantCulture));
                         break;
 
                     case "&bgmstop":
-                        GameManager.Instance.soundManager.StopBgm(float.Parse(words[i + 1]));
+                        GameManager.Instance.soundManager.StopBgm(float.Parse(words[i + 1], CultureInfo.InvariantCulture));
                         break;
 
                     case "&bgmchange":
-                        GameManager.Instance.soundManager.ChangeBgm(words[i + 1], float.Parse(words[i + 2]), float.Parse(words[i + 3]), float.Parse(words[i + 4]), float.Parse(words[i + 5]), float.Parse(words[i + 6]));
+                        GameManager.Instance.soundManager.ChangeBgm(words[i + 1], float.Parse(words[i + 2], CultureInfo.InvariantCulture), float.Parse(words[i + 3], CultureInfo.InvariantCulture), float.Parse(words[i + 4], CultureInfo.InvariantCulture), float.Parse(words[i + 5], CultureInfo.InvariantCulture), float.Parse(words[i + 6], CultureInfo.InvariantCulture));
                         break;
 
                     case "&bgmpause":
@@ -450,10 +451,10 @@ namespace NovelGame
                         break;
 
                     case "&lettercolor":
-                        lettercolor_R = float.Parse(words[i + 1]);
-                        lettercolor_G = float.Parse(words[i + 2]);
-                        lettercolor_B = float.Parse(words[i + 3]);
-                        lettercolor_A = float.Parse(words[i + 4]);
+                        lettercolor_R = float.Parse(words[i + 1], CultureInfo.InvariantCulture);
+                        lettercolor_G = float.Parse(words[i + 2], CultureInfo.InvariantCulture);
+                        lettercolor_B = float.Parse(words[i + 3], CultureInfo.InvariantCulture);
+                        lettercolor_A = float.Parse(words[i + 4], CultureInfo.InvariantCulture);
                         break;
 
                     case "&flag":

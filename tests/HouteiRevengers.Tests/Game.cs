@@ -19,6 +19,8 @@ public sealed class Game
     public static string NewFolder() => Directory.CreateDirectory(Path.Combine(Temp, Guid.NewGuid().ToString("N"))).FullName;
     public string[] Screens { get; private set; }
     public string Errors { get; private set; }
+    // The machine's locale that Play runs under.
+    public string Locale = "C.UTF-8";
     public string Last => Screens[^1];
 
     public Game()
@@ -61,6 +63,7 @@ public sealed class Game
             RedirectStandardInput = true,
             RedirectStandardOutput = true,
             RedirectStandardError = true,
+            Environment = { ["LC_ALL"] = Locale },
         };
         using Process process = Process.Start(start);
         var errors = process.StandardError.ReadToEndAsync();

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using NovelGame;
 using UnityEngine;
@@ -39,5 +40,13 @@ public class InventoryTests
         Inventory.Data_SENTAKU choice = Assert.Single(inventory.data_SENTAKU_list);
         Assert.Equal((1, 2), (choice.number, choice.sentakushi_list.Count));
         Assert.Equal((1, "いいえ", "sec_no"), (choice.sentakushi_list[1].number, choice.sentakushi_list[1].bunsyo, choice.sentakushi_list[1].result));
+
+        // Under a locale with a decimal comma the zoom image's dotted numbers keep their value.
+        CultureInfo before = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+        var french = new Inventory();
+        french.InventoryRead("Inventory/Small");
+        CultureInfo.CurrentCulture = before;
+        Assert.Equal(1.5f, french.data_TEIJI_list[0].kakudai_list[0].x_pos);
     }
 }

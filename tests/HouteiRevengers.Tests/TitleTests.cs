@@ -42,7 +42,8 @@ public class TitleTests
     [Fact]
     public void NewGamePlaysThePrologueAndItsMovieThenOpensChapterOne()
     {
-        var game = new Game().Play("press はじめから", "wait 6.5", "wait 3", "click", "wait 1", "ctrl", "wait 1", "click", "wait 3.5", "wait 4.5");
+        string[] toChapterOne = { "press はじめから", "wait 6.5", "wait 3", "click", "wait 1", "ctrl", "wait 1", "click", "wait 3.5", "wait 4.5" };
+        var game = new Game().Play(toChapterOne);
         Assert.Contains("sound SE: Sound/SE/SE_startgame", game.Screen(1));
         Assert.Matches("sound BGM1: Sound/BGM/TitleBGM 0.4", game.Screen(1));
         Assert.DoesNotContain("titlePanel", game.Screen(1));
@@ -53,6 +54,8 @@ public class TitleTests
         Assert.DoesNotContain("movie:", game.Last);
         Assert.Contains("_mainTextObject: 事務所", game.Last);
         Assert.Contains("buttons: [SAVE/LOAD] [HIDE] [OPTION]", game.Last);
+        // A machine whose numbers take a decimal comma reads the scenario's dotted numbers all the same.
+        Assert.Contains("_mainTextObject: 事務所", new Game { Locale = "fr_FR.UTF-8" }.Play(toChapterOne).Last);
     }
 
     [Fact]
