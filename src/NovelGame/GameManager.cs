@@ -786,6 +786,7 @@ namespace NovelGame
                     FLAG["ChapEnd"] = false;
                     FLAG["Chap1_Section3"] = false;
                     FLAG["Chap1_Section4"] = true;
+                    FLAG["ChapterInOneTimeOccur"] = true;
                 }
 
                 StateExecuteMain();
@@ -973,9 +974,14 @@ namespace NovelGame
                         {
                             partnerKAIWA = "nobuyori";
                             inventoryUI_KAIWA.UpdateUI(inventory, partnerKAIWA);
-                            Invoke("OnlyWaitingTimeFunc", 1f);
+                            if (FLAG["ChangeSceneOneTimeOccur"])
+                            {
+                                FLAG["ChangeSceneOneTimeOccur"] = false;
+                                Invoke("OnlyWaitingTimeFunc", 1f);
+                            }
                             if (FLAG["OnlyWaitingTime"])
                             {
+                                FLAG["OnlyWaitingTime"] = false;
                                 mainTextController.DisplayText("sec1000");
                                 FLAG["Chap1_Section3_CollegeEntrance_FirstIn"] = false;
                             }

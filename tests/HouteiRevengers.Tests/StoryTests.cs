@@ -68,6 +68,8 @@ public class StoryTests
         Assert.Contains("value_Trust: 20\nvalue_Mental: 30\nvalue_Impression: 50", court[0]);
         Assert.Contains("image utilityWindow: Images/Utility/img_sashiire_full", court[0]);
         Assert.Contains("slider slider_Impression: 0.50", court[0]);
+        // The witness's last line shows before the bonus scene takes over.
+        Assert.Contains("_characterTextObject: 証人", game.Screen(-2));
         Assert.Contains("_characterTextObject: かのん", game.Last);
         Assert.Contains("_mainTextObject: 本編に出られな", game.Last);
     }
