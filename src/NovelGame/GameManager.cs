@@ -1505,7 +1505,7 @@ namespace NovelGame
                         commandIndex = -1;
                         commandIndex2 = -1;
                     }
-                    if (commandIndex != -1 || commandIndex2 != -1)
+                    if (commandIndex2 != -1)
                     {
                         switch (playerInterfaceCommandList[commandIndex2])
                         {

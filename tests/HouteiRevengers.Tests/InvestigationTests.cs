@@ -23,6 +23,10 @@ public class InvestigationTests
         Assert.Contains("IDOU_Panel", game.Screen(-2));
         Assert.DoesNotContain("IDOU_Panel", game.Last);
         Assert.Contains("buttons: [移動] [調査] [会話] [提示]", game.Last);
+
+        // 移動 pressed while the college entrance's first lines are read is let be.
+        game.Play(Game.Then(Game.Until("wait 5"), "wait 5", "press 移動", "click"));
+        Assert.DoesNotContain("IDOU_Panel", game.Last);
     }
 
     [Fact]
