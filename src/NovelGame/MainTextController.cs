@@ -323,6 +323,11 @@ namespace NovelGame
                             }
                         }
                     }
+                    //場所移動する・しない場合（文のないコマと同じく次のフレームで処理する）
+                    else if (nextKoma == "changeplace" || nextKoma == "not_changeplace")
+                    {
+                        FLAG_NothingText = true;
+                    }
                     //実質的なコマの場合
                     else
                     {
