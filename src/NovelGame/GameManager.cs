@@ -104,6 +104,7 @@ namespace NovelGame
         private bool FLAG_TEIJI_to_SENTAKU = false;
         private bool FLAG_TEIJI_from_SYOKO = false;
         private bool FLAG_TEIJI_to_SYOKO = false;
+        private bool FLAG_TEIJI_from_JINMON = false;
 
         //フラグ・カウント変数類
         public static Dictionary<string, bool> FLAG = new Dictionary<string, bool>();
@@ -1813,7 +1814,7 @@ namespace NovelGame
                     {
                         utilityWindow.SetActive(true);
                         inventoryUI_TEIJI.TEIJI_Panel.SetActive(false);
-                        if (!FLAG_TEIJI_from_SENTAKU && !FLAG_TEIJI_from_SYOKO)
+                        if (!FLAG_TEIJI_from_SENTAKU && !FLAG_TEIJI_from_SYOKO && !FLAG_TEIJI_from_JINMON)
                         {
                             previousState = currentState;
                             ChangeState(gmState.Window_Default);
@@ -1833,6 +1834,11 @@ namespace NovelGame
                             previousState = currentState;
                             currentState = gmState.During_SYOKO;
                         }
+                        if (FLAG_TEIJI_from_JINMON)
+                        {
+                            FLAG_TEIJI_from_JINMON = false;
+                            ChangeState(gmState.During_JINMON);
+                        }
                     }
                     if (inventoryUI_TEIJI.pb_Decision && !FLAG_TEIJI_from_SENTAKU)
                     {
@@ -1842,9 +1848,10 @@ namespace NovelGame
                         previousState = currentState;
                         ChangeState(gmState.During_HATSUGEN);
                     }
-                    if (inventoryUI_TEIJI.pb_Decision && FLAG_TEIJI_from_SYOKO)
+                    if (inventoryUI_TEIJI.pb_Decision && (FLAG_TEIJI_from_SYOKO || FLAG_TEIJI_from_JINMON))
                     {
                         FLAG_TEIJI_from_SYOKO = false;
+                        FLAG_TEIJI_from_JINMON = false;
                         FLAG["TEIJI_decision"] = true;
                         utilityWindow.SetActive(true);
                         inventoryUI_TEIJI.TEIJI_Panel.SetActive(false);
@@ -2169,7 +2176,8 @@ namespace NovelGame
                         switch (commandList3[commandIndex])
                         {
                             case Command.Open_TEIJI:
-                                FLAG_TEIJI_from_SENTAKU = true;
+                                FLAG_TEIJI_from_JINMON = true;
+                                FLAG["During_JINMON"] = false;
                                 ChangeState(gmState.Window_TEIJI);
                                 break;
                             case Command.SHITSUMON:

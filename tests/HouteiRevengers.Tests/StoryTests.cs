@@ -56,11 +56,9 @@ public class StoryTests
     [Fact]
     public void PlanRouteReachesTheCourtLosesOnceWinsAndShowsTheBonusScene()
     {
-        var game = new Game().Play(ToCourt.Concat(new[]
-        {
-            "click", "wait 12", "press アイテム", "press badge", "press decisionButton", "wait 3", "wait 8", "press アイテム",
-            "press camera", "press decisionButton", "wait 1", "click", "wait 1", "press 質問", "wait 1", "click", "wait 3",
-        }).ToArray());
+        string[] toTestimony = Game.Then(ToCourt, "click", "wait 12", "press アイテム", "press badge", "press decisionButton", "wait 3",
+            "wait 8", "press アイテム", "press camera", "press decisionButton", "wait 1", "click", "wait 1");
+        var game = new Game().Play(Game.Then(toTestimony, "press 質問", "wait 1", "click", "wait 3"));
         string[] court = game.Screens.SkipWhile(s => !s.Contains("_characterTextObject: 検事")).ToArray();
         Assert.Contains(court, s => s.Contains("_mainTextObject: それが証拠だと？"));
         Assert.Contains(court, s => s.Contains("_mainTextObject: この防犯"));
@@ -72,5 +70,12 @@ public class StoryTests
         Assert.Contains("_characterTextObject: 証人", game.Screen(-2));
         Assert.Contains("_characterTextObject: かのん", game.Last);
         Assert.Contains("_mainTextObject: 本編に出られな", game.Last);
+
+        // A rebuttal's evidence window, cancelled, goes back to the questioning; confirmed, it presents and closes.
+        game.Play(Game.Then(toTestimony, "press 反駁", "right", "press 反駁", "press camera", "press decisionButton"));
+        Assert.Contains("buttons: [質問] [反駁]", game.Screen(-4));
+        Assert.Contains("TEIJI_Panel", game.Screen(-2));
+        Assert.Contains("buttons: [SAVE/LOAD] [HIDE] [OPTION]\n", game.Last);
+        Assert.DoesNotContain("TEIJI_Panel", game.Last);
     }
 }
