@@ -239,7 +239,7 @@ namespace NovelGame
             else if(bgmAudioSource1.clip==null && bgmAudioSource2.clip==null)
             {
                 string[] bgmNow_Element = bgmNow.Split(" ");
-                PlayBgm(bgmNow_Element[0], 0,0,0,0);
+                PlayBgm(bgmNow_Element[0], loopStartTime, loopEndTime, 0, 0);
             }
 
         }
@@ -271,11 +271,17 @@ namespace NovelGame
 
         IEnumerator fadeOut(AudioSource bgmAudioSource, float fadeinTime)
         {
+            AudioClip fadingClip = bgmAudioSource.clip;
+
             for(int i = 0; i < 11; i++)
             {
                 bgmAudioSource.volume -= 0.1f * (GameManager.Instance.BGM_VOLUME/100f);
 
                 yield return new WaitForSeconds(fadeinTime/10);
+
+                //フェードアウト中に次の曲で使い直されたら、その曲には手を出さない
+                if(bgmAudioSource.clip != fadingClip)
+                    yield break;
 
                 if(i == 10)
                 {
