@@ -72,12 +72,12 @@ namespace NovelGame{
                         if(displayTime == 0){
                             //フェードインなし
                             item.GetComponent<Image>().sprite = image;
-                            if(parentObjectName == "D1"){
-                                item.transform.SetParent(_dialogueCharacter_1st_mask.transform);
-                            }
                         }else{
                             //フェードインあり(コルーチン開始)
                             StartCoroutine(fadeIn(image, item, displayTime));
+                        }
+                        if(parentObjectName == "D1"){
+                            item.transform.SetParent(_dialogueCharacter_1st_mask.transform);
                         }
 
         }
