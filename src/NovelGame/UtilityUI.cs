@@ -66,11 +66,13 @@ namespace NovelGame
                 if(0 == onoff)
                 {
                     FLAG_sashiire_zakka = false;
+                    sashiire_zakka.GetComponent<Image>().sprite = Resources.Load<Sprite>("Images/Utility/img_sashiire_empty");
                 }
 
                 else if(1 == onoff)
                 {
                     FLAG_sashiire_zakka = true;
+                    sashiire_zakka.GetComponent<Image>().sprite = Resources.Load<Sprite>("Images/Utility/img_sashiire_full");
 
                 }
                 break;
@@ -80,11 +82,13 @@ namespace NovelGame
                 if(0 == onoff)
                 {
                     FLAG_sashiire_goraku = false;
+                    sashiire_goraku.GetComponent<Image>().sprite = Resources.Load<Sprite>("Images/Utility/img_sashiire_empty");
                 }
 
                 else if(1 == onoff)
                 {
                     FLAG_sashiire_goraku = true;
+                    sashiire_goraku.GetComponent<Image>().sprite = Resources.Load<Sprite>("Images/Utility/img_sashiire_full");
 
                 }
                 break;
@@ -100,17 +104,25 @@ namespace NovelGame
             switch(selectedGauge)
             {
                 case 1:
-                    parameter_Trust += delta;
+                    parameter_Trust = Mathf.Clamp(parameter_Trust + delta, 0, 100);
                 break;
 
                 case 2:
-                    parameter_Mental += delta;
+                    parameter_Mental = Mathf.Clamp(parameter_Mental + delta, 0, 100);
                 break;
 
                 case 3:
-                    parameter_Impression += delta;
+                    parameter_Impression = Mathf.Clamp(parameter_Impression + delta, 0, 100);
                 break;
             }
+
+            slider_Trust.value = parameter_Trust/100f;
+            slider_Mental.value = parameter_Mental/100f;
+            slider_Impression.value = parameter_Impression/100f;
+
+            value_Trust.text = parameter_Trust.ToString();
+            value_Mental.text = parameter_Mental.ToString();
+            value_Impression.text = parameter_Impression.ToString();
         }
 
         public void CalculateGaugeParameter(int i)
