@@ -114,11 +114,15 @@ namespace NovelGame{
             _characterPosition_1st.SetActive(false);
             _characterPosition_2nd.SetActive(false);
             _characterPosition_3rd.SetActive(false);
+            _characterPosition_4th.SetActive(false);
+            _characterPosition_5th.SetActive(false);
         }
         public void AllCharacterImageAppear(float displayTime){
             _characterPosition_1st.SetActive(true);
             _characterPosition_2nd.SetActive(true);
             _characterPosition_3rd.SetActive(true);
+            _characterPosition_4th.SetActive(true);
+            _characterPosition_5th.SetActive(true);
         }
         public void AllCharacterImageRemove(float displayTime = 0){
             RemoveImage("C1", displayTime);

@@ -89,7 +89,7 @@ namespace NovelGame
                 var nameText = buttonObject.GetComponentInChildren<TextMeshProUGUI>();
                 nameText.text = item.sentakushi_list[i].bunsyo;
                 nameText.fontSize = 28;
-                buttonObject.transform.localScale = new Vector2(1.5f, 1.5f);
+                buttonObject.transform.localScale = new Vector3(1.5f, 1.5f, 1f);
 
                 // ボタンイベント登録
                 var button = buttonObject.GetComponent<Button>();

@@ -260,7 +260,7 @@ namespace NovelGame
 
         IEnumerator fadeIn(AudioSource bgmAudioSource, float fadeinTime)
         {
-            for(int i = 0; i < 11; i++)
+            for(int i = 0; i < 10; i++)
             {
                 bgmAudioSource.volume += 0.1f * (GameManager.Instance.BGM_VOLUME/100f);
 

@@ -46,15 +46,15 @@ namespace NovelGame
                 case 1:
                 GameManager.Instance.soundManager.nextBGMplayer = 2;
                 videoPlayer.SetTargetAudioSource(0, GameManager.Instance.soundManager.bgmAudioSource1);
+                GameManager.Instance.soundManager.bgmAudioSource1.volume = GameManager.Instance.BGM_VOLUME/100f;
                 break;
 
                 case 2:
                 GameManager.Instance.soundManager.nextBGMplayer = 1;
                 videoPlayer.SetTargetAudioSource(0, GameManager.Instance.soundManager.bgmAudioSource2);
+                GameManager.Instance.soundManager.bgmAudioSource2.volume = GameManager.Instance.BGM_VOLUME/100f;
                 break;
             }
-
-            GameManager.Instance.soundManager.bgmAudioSource1.volume = GameManager.Instance.BGM_VOLUME/100f;
 
             videoPlayer.clip = videoClip;
             videoPlayer.Play();
@@ -69,6 +69,7 @@ namespace NovelGame
         {
             Debug.Log("FinishPlayingVideoはいる？？？");
 
+            videoPlayer.loopPointReached -= FinishPlayingVideo;
             videoPlayer.Stop();
             videoPlayer.clip = null;
             videoscreen_1stLayer.SetActive(false);
