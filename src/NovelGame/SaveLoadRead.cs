@@ -61,7 +61,7 @@ namespace NovelGame{
                 int numToCreate = numNeeded - currentCount;
                 for (int i = 0; i < numToCreate; i++)
                 {
-                    GameObject newbutton = Object.Instantiate<GameObject>(button_SAVELOAD_Prefab);
+                    GameObject newbutton = Instantiate(button_SAVELOAD_Prefab);
                     newbutton.transform.SetParent(contentHolder.transform, false);
                 }
             }
