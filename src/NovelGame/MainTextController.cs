@@ -29,7 +29,6 @@ namespace NovelGame
         float lettercolor_A = 1f;
         int _displayedSentenceLength;
         int _mouseButtonCount;
-        int j;
         List<string> mainTextOfDialogue = new List<string>();
         string nextKoma = "";
         public string previous_koma_key = "";
@@ -241,13 +240,12 @@ namespace NovelGame
 
                 FLAG_TextDisplayEnd = false;
                 _mouseButtonCount += 1;
-                j = _mouseButtonCount;
 
                 if (packet_list.Count > 0)
                 {
                     for (int j = 0; j < packet_list.Count; j++)
                     {
-                        if (this.j == packet_list[j].order)
+                        if (_mouseButtonCount == packet_list[j].order)
                         {
                             GameManager.Instance.imageManager.RemoveImage(packet_list[j].parentObjectName);
                             GameManager.Instance.imageManager.PutImage(packet_list[j].imageName, packet_list[j].parentObjectName, packet_list[j].positionX, packet_list[j].positionY, packet_list[j].scaleX, packet_list[j].scaleY, packet_list[j].displayTime);
@@ -281,7 +279,6 @@ namespace NovelGame
                     _time = 0f;
                     _mainTextObject.maxVisibleCharacters = 0;
                     _mouseButtonCount = 0;
-                    j = 0;
 
                     //選択肢の場合
                     if (nextKoma == "choice")
