@@ -96,7 +96,6 @@ namespace NovelGame
                         _mainTextObject.text = "";
                         _characterTextObject.text = "";
                         textBuffer = "";
-                        List<string> mainTextOfDialogue = new List<string>();
 
                         GameManager.FLAG["During_HATSUGEN"] = false;
                         GameManager.FLAG["CHOSA_NotOverYet"] = false;
@@ -119,7 +118,6 @@ namespace NovelGame
                         _mainTextObject.text = "";
                         _characterTextObject.text = "";
                         textBuffer = "";
-                        List<string> mainTextOfDialogue = new List<string>();
 
                         GameManager.FLAG["During_HATSUGEN"] = false;
 
@@ -132,7 +130,6 @@ namespace NovelGame
                         _mainTextObject.text = "";
                         _characterTextObject.text = "";
                         textBuffer = "";
-                        List<string> mainTextOfDialogue = new List<string>();
 
                         GameManager.FLAG["During_HATSUGEN"] = false;
 
@@ -295,7 +292,6 @@ namespace NovelGame
                         _mainTextObject.text = "";
                         _characterTextObject.text = "";
                         textBuffer = "";
-                        List<string> mainTextOfDialogue = new List<string>();
 
                         GameManager.FLAG["During_HATSUGEN"] = false;
 
