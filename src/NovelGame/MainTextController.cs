@@ -421,7 +421,7 @@ namespace NovelGame
 
                     case "&o":
                         GameManager.Instance.soundManager.SEPlay(words[i + 1]);
-                        Debug.Log(words[i + 1] ?? "");
+                        Debug.Log(words[i + 1]);
                         break;
 
                     case "&videoplay":
