@@ -269,7 +269,7 @@ namespace NovelGame
 
         }
 
-        IEnumerator fadeOut(AudioSource bgmAudioSource, float fadeinTime)
+        IEnumerator fadeOut(AudioSource bgmAudioSource, float fadeoutTime)
         {
             AudioClip fadingClip = bgmAudioSource.clip;
 
@@ -277,7 +277,7 @@ namespace NovelGame
             {
                 bgmAudioSource.volume -= 0.1f * (GameManager.Instance.BGM_VOLUME/100f);
 
-                yield return new WaitForSeconds(fadeinTime/10);
+                yield return new WaitForSeconds(fadeoutTime/10);
 
                 //フェードアウト中に次の曲で使い直されたら、その曲には手を出さない
                 if(bgmAudioSource.clip != fadingClip)
