@@ -37,8 +37,6 @@ namespace NovelGame
 
                 int count1 = 0;
 
-                int count2 = 0;
-
                 List<Inventory.Data_CHOSA> place_CHOSA = new List<Inventory.Data_CHOSA>();
 
                 //その場にいるCHOSAを数え、リストにまとめる
@@ -55,8 +53,7 @@ namespace NovelGame
                 }
 
                 //リストに入っている中でenableになっているCHOSAのみ表示する
-                count2 = count1;
-                for(int j = 0; j < count2; j++)
+                for(int j = 0; j < count1; j++)
                 {
                     if(true == place_CHOSA[j].enable)
                     {
