@@ -102,8 +102,6 @@ namespace NovelGame
 
                 var buttonObject = contentHolder.transform.GetChild(i).gameObject;
 
-                var nameText = buttonObject.GetComponentInChildren<TextMeshProUGUI>();
-
                 // 写真を設定
                 var image = buttonObject.GetComponent<Image>();
                 if(item.enable == true) image.sprite = item.image;
