@@ -75,7 +75,7 @@ namespace NovelGame{
 
         public void InventoryRead(string filePath) {
             //データを読み込むために、filePathからtxtファイルを取得して、txtをstringに変換
-            TextAsset csvFile = Resources.Load<TextAsset>(filePath);
+            TextAsset textasset = Resources.Load<TextAsset>(filePath);
             
             //変数
             bool flag_TEIJI = false;
@@ -91,7 +91,7 @@ namespace NovelGame{
             Data_SENTAKU data_SENTAKU = new Data_SENTAKU();
             StringBuilder bld_desc = new StringBuilder("");
 
-            StringReader reader = new StringReader(csvFile.text);
+            StringReader reader = new StringReader(textasset.text);
             while(reader.Peek() != -1){ //ファイルの終端まで繰り返し
                 string[] line = reader.ReadLine().Split(' '); //タグ列の読み込み
                 if(line[0] == "&TEIJI_start"){ //定時報告項目タグを見つけたらデータ変数リセット、スコープ内の処理を開始
