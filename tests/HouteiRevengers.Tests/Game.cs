@@ -44,7 +44,7 @@ public sealed class Game
 
     public static string[] Then(string[] first, params string[] then) => first.Concat(then).ToArray();
 
-    // The plan's route up to (not including) the N-th appearance of a command.
+    // The route's commands up to (not including) the N-th appearance of a command.
     public static string[] Until(string command, int n = 1)
     {
         int at = Enumerable.Range(0, StoryTests.ToCourt.Length).Where(i => StoryTests.ToCourt[i] == command).Skip(n - 1).First();

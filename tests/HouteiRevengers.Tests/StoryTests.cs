@@ -8,7 +8,7 @@ using Xunit;
 [Collection("in-process")]
 public class StoryTests
 {
-    // The route of shared/scenario-plan.md, from the title to the court's opening.
+    // The route a player follows, from the title to the court's opening.
     public static readonly string[] ToCourt =
     {
         "press はじめから", "wait 7", "click", "click", "click", "wait 12", "click", "click", "wait 1", "press 迷う", "wait 1", "click",
@@ -54,7 +54,7 @@ public class StoryTests
     }
 
     [Fact]
-    public void PlanRouteReachesTheCourtLosesOnceWinsAndShowsTheBonusScene()
+    public void RouteReachesTheCourtLosesOnceWinsAndShowsTheBonusScene()
     {
         string[] toTestimony = Game.Then(ToCourt, "click", "wait 12", "press アイテム", "press badge", "press decisionButton", "wait 3",
             "wait 8", "press アイテム", "press camera", "press decisionButton", "wait 1", "click", "wait 1");
